@@ -200,7 +200,6 @@ namespace BelmeZa
 
         private void ClearPrefab()
         {
-            m_PrefabRData = null;
             m_Prefab = null;
         }
 
