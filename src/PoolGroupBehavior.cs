@@ -53,7 +53,7 @@ namespace BelmeZa
                 {
                     // Any name missing from m_EPoolTypes yields DefaultPool, so a renamed or
                     // removed type silently changes pool behaviour rather than failing.
-                    return EPoolType.m_EPoolTypes.ContainsKey(this.PoolType)? EPoolType.m_EPoolTypes[this.PoolType] : EPoolType.DefaultPool;
+                    return this.PoolType != null && EPoolType.m_EPoolTypes.ContainsKey(this.PoolType)? EPoolType.m_EPoolTypes[this.PoolType] : EPoolType.DefaultPool;
                 }
                 set
                 {
