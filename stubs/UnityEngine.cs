@@ -466,4 +466,18 @@ namespace UnityEngine
     public abstract class PropertyAttribute : Attribute
     {
     }
+
+    public struct Rect
+    {
+    }
+
+    public class GUIContent
+    {
+        public string text;
+
+        public GUIContent(string aText)
+        {
+            text = aText;
+        }
+    }
 }
