@@ -7,7 +7,7 @@ namespace BelmeZa.Tests
 {
     public class PoolGroupBehaviorTests
     {
-        #region J7 The scene component
+        #region The scene component
 
         [Fact]
         public void Start_BuildsAndLoadsAGroupFromPoolInfos_DestroyingTheComponentDestroysTheGroup()
@@ -40,7 +40,7 @@ namespace BelmeZa.Tests
 
         #endregion
 
-        #region J8 Pool types by name
+        #region Pool types by name
 
         [Fact]
         public void ActualPoolType_ResolvesTheName_AndItsSetterWritesTheRegisteredName()

@@ -7,14 +7,14 @@ namespace BelmeZa.Tests
 {
     public class PoolGroupTests
     {
-        #region J1 Load
+        #region Load
 
         [Fact]
         public void Load_PreloadsInBatchesOfMaxInstantiatePerFrame_ThenCallsBack()
         {
             RData lPrefab = Pools.NewPrefab();
-            PoolGroup lGroup = PoolManager.Instance.GetPoolGroup("J1");
-            Assert.Same(lGroup, PoolManager.Instance.GetPoolGroup("J1"));
+            PoolGroup lGroup = PoolManager.Instance.GetPoolGroup("Load");
+            Assert.Same(lGroup, PoolManager.Instance.GetPoolGroup("Load"));
             lGroup.AddPool(lPrefab, 25, EPoolType.BasicPool.PoolOption);
             PoolGroup lLoaded = null;
             int lStart = PoolableProbe.m_Copies;
@@ -47,7 +47,7 @@ namespace BelmeZa.Tests
         }
 
         #endregion
-        #region J2 Take and return
+        #region Take and return
 
         [Fact]
         public void GetInstance_PlacesTheCopyAndCallsOnExitPool_ReleaseCallsOnEnterPoolAndParksIt()
@@ -111,7 +111,7 @@ namespace BelmeZa.Tests
 
         #endregion
 
-        #region J3 Strategies
+        #region Strategies
 
         [Fact]
         public void WhenNothingIsFree_BasicMakesANewCopy()
@@ -150,7 +150,7 @@ namespace BelmeZa.Tests
 
         #endregion
 
-        #region J4 Pools of a group
+        #region Pools of a group
 
         [Fact]
         public void AddPool_Again_WithEqualOptionsWarnsAndKeepsThePool_WithOtherOrNoOptionsThrows()
@@ -201,7 +201,7 @@ namespace BelmeZa.Tests
 
         #endregion
 
-        #region J5 Clear and reload
+        #region Clear and reload
 
         [Fact]
         public void Clear_DestroysTheCopies_ThenLoadReloadsAndPreloadsAgain()

@@ -6,7 +6,7 @@ namespace BelmeZa.Tests
 {
     public class PoolManagerTests
     {
-        #region J6 Groups
+        #region Groups
 
         [Fact]
         public void DestroyPoolGroup_ByNameOrByGroup_ClearsAndDestroysIt()

@@ -9,7 +9,7 @@ namespace BelmeZa.Tests
 {
     public class PoolTypeDrawerTests
     {
-        #region J9 The inspector dropdown
+        #region The inspector dropdown
 
         [Fact]
         public void APoolTypeField_IsDrawnAsADropdownOfTheRegisteredNames_AndThePickIsWrittenToIt()
