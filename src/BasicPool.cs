@@ -61,7 +61,7 @@ namespace BelmeZa
         /// <summary>
         /// The last free entry is handed out and stays in the free list until UnStore moves it.
         /// </summary>
-        protected override UnityEngine.GameObject SelectInstance()
+        protected override GameObject SelectInstance()
         {
             // We do not have a "free" instance, we need to instantiate a new
             // one from the prefab.

@@ -25,8 +25,8 @@ namespace BelmeZa
 
         protected override void CreatePoolStorageContainers()
         {
-            m_AvailableInstances = new List<UnityEngine.GameObject>(StartQuantity);
-            m_UsedInstances = new List<UnityEngine.GameObject>(StartQuantity);   
+            m_AvailableInstances = new List<GameObject>(StartQuantity);
+            m_UsedInstances = new List<GameObject>(StartQuantity);   
         }
 
         protected override void FinalizePoolStorageContainers()
@@ -35,7 +35,7 @@ namespace BelmeZa
             m_UsedInstances = null;
         }
 
-        public override bool IsOwner(UnityEngine.GameObject aInstance)
+        public override bool IsOwner(GameObject aInstance)
         {
             return m_UsedInstances.Contains(aInstance) || m_AvailableInstances.Contains(aInstance);
         }

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-using BelmeZa;
-
 namespace BelmeZa
 {
     /// <summary>

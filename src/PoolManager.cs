@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using BelmeZa;
-
 namespace BelmeZa
 {
     /// <summary>
@@ -97,9 +95,7 @@ namespace BelmeZa
             {
                 this.CreateNewPoolGroup(aPoolGroupName);
             }
-            PoolGroup lPool = this.m_PoolGroups[aPoolGroupName];
-
-            return lPool;
+            return this.m_PoolGroups[aPoolGroupName];
         }
 
         [Obsolete("Use DestroyPoolGroup(PoolGroup) instead")]
